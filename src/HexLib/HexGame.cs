@@ -1,0 +1,9 @@
+namespace HexLib
+{
+	/// <summary>
+	/// Empty type.
+	/// </summary>
+	public class HexGame
+	{
+	}
+}
