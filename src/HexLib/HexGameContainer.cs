@@ -1,7 +1,6 @@
 using CocosSharp;
 using System.Collections.Generic;
 using System;
-using Microsoft.Xna.Framework;
 
 namespace HexLib
 {

@@ -1,6 +1,4 @@
 using Xamarin.Forms;
-using XLabs.Platform.Services;
-using XLabs.Serialization;
 
 namespace HexWar_N2.Shared
 {

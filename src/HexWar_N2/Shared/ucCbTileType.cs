@@ -3,6 +3,7 @@ using HexLib;
 using System;
 using Xamarin.Forms;
 using XLabs.Forms.Controls;
+using CheckBox = XLabs.Forms.Controls.CheckBox;
 
 namespace HexWar_N2.Shared
 {

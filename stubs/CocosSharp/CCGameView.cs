@@ -1,0 +1,111 @@
+// Stand-in for CocosSharp's Xamarin.Forms host (not served by any registry): the Forms view that
+// hosts a game view, and the game view. Nothing is drawn. The game view's timer (Device.StartTimer)
+// moves the actions of its scene on, so time passes only as the platform's main loop advances it;
+// touches that the host injects reach the listeners in its scene.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace CocosSharp
+{
+    public class CocosSharpView : View
+    {
+        /// <summary>
+        /// Raised once its page shows, with the new CCGameView as sender, as the real renderer
+        /// does when it makes the native view.
+        /// </summary>
+        public event EventHandler ViewCreated;
+
+        public CCGameView GameView { get; private set; }
+        Page page;
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (page != null)
+            {
+                return;
+            }
+            Element element = this;
+            while (element != null && !(element is Page))
+            {
+                element = element.Parent;
+            }
+            page = element as Page;
+            if (page != null)
+            {
+                page.Appearing += Page_Appearing;
+                page.Disappearing += Page_Disappearing;
+            }
+        }
+
+        void Page_Appearing(object sender, EventArgs e)
+        {
+            if (GameView != null)
+            {
+                return;
+            }
+            int width = Width > 0 ? (int)Width : 480;
+            int height = Height > 0 ? (int)Height : 800;
+            GameView = new CCGameView(width, height);
+            Device.BeginInvokeOnMainThread(() => ViewCreated?.Invoke(GameView, EventArgs.Empty));
+        }
+
+        void Page_Disappearing(object sender, EventArgs e)
+        {
+            GameView?.End();
+        }
+    }
+
+    public class CCGameView
+    {
+        public const float FrameSeconds = 1 / 60f;
+
+        public int ViewWidth { get; }
+        public int ViewHeight { get; }
+        public CCScene Scene { get; private set; }
+        bool ended;
+
+        public CCGameView(int width, int height)
+        {
+            ViewWidth = width;
+            ViewHeight = height;
+            Device.StartTimer(TimeSpan.FromSeconds(FrameSeconds), () =>
+            {
+                if (!ended)
+                {
+                    CCActionManager.Update(this, FrameSeconds);
+                }
+                return !ended;
+            });
+        }
+
+        public void RunWithScene(CCScene scene)
+        {
+            Scene = scene;
+        }
+
+        internal void End()
+        {
+            ended = true;
+            CCActionManager.StopView(this);
+        }
+
+        public void TouchesBegan(List<CCTouch> touches) => Dispatch(touches, l => l.OnTouchesBegan);
+        public void TouchesMoved(List<CCTouch> touches) => Dispatch(touches, l => l.OnTouchesMoved);
+        public void TouchesEnded(List<CCTouch> touches) => Dispatch(touches, l => l.OnTouchesEnded);
+
+        void Dispatch(List<CCTouch> touches, Func<CCEventListenerTouchAllAtOnce, Action<List<CCTouch>, CCEvent>> handler)
+        {
+            if (Scene == null || ended)
+            {
+                return;
+            }
+            foreach (var listener in Scene.SelfAndDescendants().SelectMany(n => n.listeners).OfType<CCEventListenerTouchAllAtOnce>().ToList())
+            {
+                handler(listener)?.Invoke(touches, new CCEvent());
+            }
+        }
+    }
+}
