@@ -92,14 +92,35 @@ namespace Stubs
         {
             var old = shownPage;
             shownPage = page;
-            old?.SendDisappearing();
+            if (old != null)
+            {
+                old.SendDisappearing();
+                foreach (var view in Descendants(old).OfType<CocosSharp.CocosSharpView>())
+                {
+                    view.DestroyNativeView();
+                }
+            }
             if (page == null)
             {
                 return;
             }
-            EnablePlatform(page);
-            page.DescendantAdded += (s, e) => EnablePlatform(e.Element);
+            foreach (var element in Descendants(page))
+            {
+                Enable(element);
+            }
             page.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
+            foreach (var view in Descendants(page).OfType<CocosSharp.CocosSharpView>())
+            {
+                view.CreateNativeView();
+            }
+            page.DescendantAdded += (s, e) =>
+            {
+                foreach (var element in Descendants(e.Element))
+                {
+                    Enable(element);
+                    (element as CocosSharp.CocosSharpView)?.CreateNativeView();
+                }
+            };
             PagesShown.Add(page);
             Console.WriteLine("Page: " + page.Title);
             page.SendAppearing();
@@ -107,15 +128,23 @@ namespace Stubs
 
         static readonly MethodInfo setPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetSetMethod(true);
 
-        static void EnablePlatform(Element element)
+        static void Enable(Element element)
         {
             if (element is VisualElement visual)
             {
                 setPlatformEnabled.Invoke(visual, new object[] { true });
             }
-            foreach (var child in element.LogicalChildren)
+        }
+
+        static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            foreach (var child in element.LogicalChildren.ToList())
             {
-                EnablePlatform(child);
+                foreach (var item in Descendants(child))
+                {
+                    yield return item;
+                }
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for CocosSharp's Xamarin.Forms host (not served by any registry): the Forms view that
-// hosts a game view, and the game view. Nothing is drawn. The game view's timer (Device.StartTimer)
-// moves the actions of its scene on, so time passes only as the platform's main loop advances it;
-// touches that the host injects reach the listeners in its scene.
+// hosts a game view (made when the host shows its page), and the game view. Nothing is drawn. The
+// game view's timer (Device.StartTimer) moves the actions of its scene on, so time passes only as
+// the platform's main loop advances it; touches that the host injects reach its scene's listeners.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,41 +18,24 @@ namespace CocosSharp
         public event EventHandler ViewCreated;
 
         public CCGameView GameView { get; private set; }
-        Page page;
 
-        protected override void OnParentSet()
-        {
-            base.OnParentSet();
-            if (page != null)
-            {
-                return;
-            }
-            Element element = this;
-            while (element != null && !(element is Page))
-            {
-                element = element.Parent;
-            }
-            page = element as Page;
-            if (page != null)
-            {
-                page.Appearing += Page_Appearing;
-                page.Disappearing += Page_Disappearing;
-            }
-        }
-
-        void Page_Appearing(object sender, EventArgs e)
+        /// <summary>
+        /// The renderer's part when the host shows the page: the native view and its game view.
+        /// </summary>
+        internal void CreateNativeView()
         {
             if (GameView != null)
             {
                 return;
             }
-            int width = Width > 0 ? (int)Width : 480;
-            int height = Height > 0 ? (int)Height : 800;
-            GameView = new CCGameView(width, height);
+            GameView = new CCGameView(Width > 0 ? (int)Width : 480, Height > 0 ? (int)Height : 800);
             Device.BeginInvokeOnMainThread(() => ViewCreated?.Invoke(GameView, EventArgs.Empty));
         }
 
-        void Page_Disappearing(object sender, EventArgs e)
+        /// <summary>
+        /// The page went away: the game view stops.
+        /// </summary>
+        internal void DestroyNativeView()
         {
             GameView?.End();
         }

@@ -19,7 +19,7 @@ namespace HexWar_N2.Droid
 
         private static string FilePath
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "HexWar", "settings.json"); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "HexWar", "settings.json"); }
         }
 
         private Dictionary<string, string> values;
