@@ -19,7 +19,8 @@ namespace HexWar.Tests
     public static class App
     {
         /// <summary>
-        /// A new process: the game's static state as it starts, then the launcher's start. With
+        /// A new process: the game's static state as it starts (what the tests change), then the
+        /// launcher's start. With
         /// keepHome the files of the run before stay.
         /// </summary>
         public static void Start(bool keepHome = false)
@@ -30,10 +31,17 @@ namespace HexWar.Tests
                 Directory.CreateDirectory(home);
                 Environment.SetEnvironmentVariable("HOME", home);
             }
-            foreach (var type in new[] { typeof(GameHelper), typeof(Team), typeof(TileType), typeof(SavedGame), typeof(SavedMap) })
-            {
-                type.TypeInitializer.Invoke(null, null);
-            }
+            GameHelper.isEditorMode = GameHelper.isNoLuckMode = GameHelper.isGainFixed = GameHelper.isMax99 = GameHelper.isFogOfWar = false;
+            GameHelper.isCapital = GameHelper.dontRecenterAI = GameHelper.dontRecenterAtAll = GameHelper.isConfirmEndTurn = false;
+            GameHelper.isSymetrical = GameHelper.isDarkness = GameHelper.isShowStats = true;
+            GameHelper.MapSize = 1;
+            GameHelper.AnimationDuration = 0.5f;
+            Team.BLUE.setStatus(PlayerType.PlayerStatus.Human);
+            Team.RED.setStatus(PlayerType.PlayerStatus.ComputerNormal);
+            Team.ORANGE.setStatus(PlayerType.PlayerStatus.Empty);
+            Team.GREEN.setStatus(PlayerType.PlayerStatus.Empty);
+            SavedGame.SavedGames.Clear();
+            SavedMap.maps.Clear();
             Tile.selectedTile = null;
             Host.AcceptAlerts = true;
             Host.Alerts.Clear();
@@ -105,11 +113,13 @@ namespace HexWar.Tests
         public static IEnumerable<Tile> Tiles => Map.tiles.Cast<Tile>();
 
         /// <summary>
-        /// Ends the human turn from the bar and runs until a human plays again.
+        /// Ends the human turn from the bar and runs until, after another team, a human plays.
         /// </summary>
         public static void EndTurn()
         {
+            var team = Map.teamStuff.TurnTeam;
             Tap("End Turn");
+            Assert.True(Host.RunUntil(() => Map.teamStuff.teams.Count < 2 || Map.teamStuff.TurnTeam != team));
             Assert.True(Host.RunUntil(() => IsHumanTurn && Tiles.All(t => t._newNum == -1)));
         }
     }
