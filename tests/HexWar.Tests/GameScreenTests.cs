@@ -22,6 +22,7 @@ namespace HexWar.Tests
             App.Start();
             QuickPlay();
             Assert.Equal(2, App.Map.teamStuff.teams.Count);
+            Assert.Single(App.All<MyAdsView>(App.Game));
             var a = Team.BLUE.Capital;
             var b = a.linksNew[0].tileDestination;
             App.TapTile(a);
