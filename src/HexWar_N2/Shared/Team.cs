@@ -43,26 +43,7 @@ namespace HexWar_N2.Shared
 		public CCColor3B normalFill;
 		public CCColor3B lightFill;
 
-		private Tile capital;
-		/// <summary>
-		/// The tile knows while it is some team's capital.
-		/// </summary>
-		public Tile Capital
-		{
-			get { return capital; }
-			set
-			{
-				if (capital != null)
-				{
-					capital.isCapital = false;
-				}
-				capital = value;
-				if (capital != null)
-				{
-					capital.isCapital = true;
-				}
-			}
-		}
+		public Tile Capital;
 
 		private Team(int id, string name, CCColor3B fill, PlayerType.PlayerStatus status)
 		{

@@ -43,7 +43,13 @@ namespace HexWar_N2.Shared
 		public List<TileLink> linksNew = new List<TileLink>();
 		public List<Tile> OuterCircle = new List<Tile>();
 		public ucTile myUcTile;
-		public bool isCapital;
+		/// <summary>
+		/// True while some team's Capital is this tile.
+		/// </summary>
+		public bool isCapital
+		{
+			get { return new[] { Team.BLUE, Team.RED, Team.ORANGE, Team.GREEN }.Any(x => x.Capital == this); }
+		}
 		/// <summary>
 		/// The units after this turn's moves, -1 unless a result is waiting; _newTeam owns them.
 		/// </summary>
