@@ -75,6 +75,17 @@ namespace HexWar.Tests
         }
 
         /// <summary>
+        /// A menu item of the cell that the list makes for the item.
+        /// </summary>
+        public static void ContextAction(ListView list, object item, string text)
+        {
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
+            cell.BindingContext = item;
+            ((IMenuItemController)cell.ContextActions.Single(m => m.Text == text)).Activate();
+            Host.Run(0.1);
+        }
+
+        /// <summary>
         /// A main-menu tile or a bar button, by its title.
         /// </summary>
         public static void Tap(string title)

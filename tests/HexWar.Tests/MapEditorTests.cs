@@ -107,10 +107,7 @@ namespace HexWar.Tests
 
             Host.PressBack();
             App.Tap("Map Editor");
-            var cell = (ViewCell)App.Page.FindByName<ListView>("listMaps").ItemTemplate.CreateContent();
-            cell.BindingContext = map;
-            ((IMenuItemController)cell.ContextActions.Single(m => m.Text == "Delete")).Activate();
-            Host.Run(0.1);
+            App.ContextAction(App.Page.FindByName<ListView>("listMaps"), map, "Delete");
             Assert.Empty(SavedMap.maps);
             Assert.True(App.Page.FindByName<Label>("txtNoMaps").IsVisible);
             App.Start(keepHome: true);

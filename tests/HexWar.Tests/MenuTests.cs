@@ -23,14 +23,6 @@ namespace HexWar.Tests
 
         static void ClickPlayer(int number) => App.All<ucPlayer>(App.Page).Single(p => p.Number == number).Content.LogicalChildren.OfType<Button>().Single().SendClicked();
 
-        static void ContextAction(ListView list, object item, string text)
-        {
-            var cell = (ViewCell)list.ItemTemplate.CreateContent();
-            cell.BindingContext = item;
-            ((IMenuItemController)cell.ContextActions.Single(m => m.Text == text)).Activate();
-            Host.Run(0.1);
-        }
-
         [Fact]
         public void TheStartLoadsTheSettingsMapsAndGamesOfAnEarlierRun()
         {
@@ -111,9 +103,9 @@ namespace HexWar.Tests
             var page = App.Page;
             var list = page.FindByName<ListView>("listGames");
             Assert.Equal(new[] { "Auto Save", "Broken" }, ((IEnumerable<SavedGame>)list.ItemsSource).Select(g => g.Name).OrderBy(n => n));
-            ContextAction(list, SavedGame.SavedGames["Broken"], "Load");
+            App.ContextAction(list, SavedGame.SavedGames["Broken"], "Load");
             Assert.Equal("Error: Saved file is corrupt :(", Host.Alerts.Last());
-            ContextAction(list, SavedGame.SavedGames["Broken"], "Delete");
+            App.ContextAction(list, SavedGame.SavedGames["Broken"], "Delete");
             Assert.Equal(new[] { "Auto Save" }, ((IEnumerable<SavedGame>)list.ItemsSource).Select(g => g.Name));
             list.SelectedItem = SavedGame.SavedGames["Auto Save"];
             App.Click(page, "Load");
