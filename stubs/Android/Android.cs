@@ -21,8 +21,7 @@ namespace Android.Content.PM
     public enum SignatureResult
     {
         Match = 0,
-        NoMatch = -3,
-        UnknownPackage = -4
+        NoMatch = -3
     }
 
     public class PackageManager
@@ -71,6 +70,5 @@ namespace Android.App
 
         internal void PerformCreate(OS.Bundle bundle) => OnCreate(bundle);
         internal void PerformResume() => OnResume();
-        internal void PerformStop() => OnStop();
     }
 }

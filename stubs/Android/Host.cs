@@ -31,9 +31,7 @@ namespace Stubs
         public static bool AcceptAlerts = true;
         public static readonly List<string> Alerts = new List<string>();
         public static readonly List<Uri> OpenedUris = new List<Uri>();
-        public static readonly List<Page> PagesShown = new List<Page>();
         public static TimeSpan Now { get; private set; }
-        public static Activity Activity { get; private set; }
 
         static readonly ConcurrentQueue<Action> mainQueue = new ConcurrentQueue<Action>();
         static readonly List<(TimeSpan due, TimeSpan interval, Func<bool> callback)> timers = new List<(TimeSpan, TimeSpan, Func<bool>)>();
@@ -44,14 +42,13 @@ namespace Stubs
         /// Android's part of a start: the assembly's MainLauncher activity is created, then gets
         /// OnCreate(null) and OnResume().
         /// </summary>
-        public static Activity Start(Assembly app)
+        public static void Start(Assembly app)
         {
             var type = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            Activity = (Activity)Activator.CreateInstance(type);
-            Activity.PerformCreate(null);
-            Activity.PerformResume();
+            var activity = (Activity)Activator.CreateInstance(type);
+            activity.PerformCreate(null);
+            activity.PerformResume();
             RunPending();
-            return Activity;
         }
 
         internal static void InstallPlatform()
@@ -121,7 +118,6 @@ namespace Stubs
                     (element as CocosSharp.CocosSharpView)?.CreateNativeView();
                 }
             };
-            PagesShown.Add(page);
             Console.WriteLine("Page: " + page.Title);
             page.SendAppearing();
         }

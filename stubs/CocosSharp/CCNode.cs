@@ -78,11 +78,6 @@ namespace CocosSharp
             RunAction(new CCSequence(actions));
         }
 
-        public void StopAllActions()
-        {
-            CCActionManager.StopAll(this);
-        }
-
         public void Pause()
         {
             Paused = true;

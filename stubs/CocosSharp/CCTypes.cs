@@ -42,15 +42,7 @@ namespace CocosSharp
         public static readonly CCColor3B Gray = new CCColor3B(166, 166, 166);
         public static readonly CCColor3B Blue = new CCColor3B(0, 0, 255);
         public static readonly CCColor3B Red = new CCColor3B(255, 0, 0);
-        public static readonly CCColor3B Green = new CCColor3B(0, 255, 0);
-        public static readonly CCColor3B Orange = new CCColor3B(255, 127, 0);
-        public static readonly CCColor3B Yellow = new CCColor3B(255, 255, 0);
         public static readonly CCColor3B Magenta = new CCColor3B(255, 0, 255);
-
-        public static bool operator ==(CCColor3B a, CCColor3B b) => a.R == b.R && a.G == b.G && a.B == b.B;
-        public static bool operator !=(CCColor3B a, CCColor3B b) => !(a == b);
-        public override bool Equals(object obj) => obj is CCColor3B c && c == this;
-        public override int GetHashCode() => (R << 16) | (G << 8) | B;
     }
 
     public class CCEvent
@@ -62,14 +54,12 @@ namespace CocosSharp
     /// </summary>
     public class CCTouch
     {
-        public int Id { get; }
         public CCPoint Location { get; private set; }
         public CCPoint PreviousLocation { get; private set; }
         public CCPoint Delta => Location - PreviousLocation;
 
-        public CCTouch(int id, float x, float y)
+        public CCTouch(float x, float y)
         {
-            Id = id;
             Location = PreviousLocation = new CCPoint(x, y);
         }
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using CocosSharp;
 using HexWar_N2.Shared;
 using Stubs;
 using Xamarin.Forms;
@@ -34,6 +36,32 @@ namespace HexWar.Tests
             Assert.Same(Team.BLUE, App.Map.teamStuff.TurnTeam);
             Assert.Equal(1, a.num);
             Assert.NotEqual(red, State(Team.RED));
+        }
+
+        [Fact]
+        public void TouchesThatMoveZoomOrPanAndAreNoTaps()
+        {
+            App.Start();
+            QuickPlay();
+            var node = GameLayer.Instance.mapNode;
+            var view = App.Game.canvas.GameView;
+            var scale = node.ScaleX;
+            var a = new CCTouch(200, 400);
+            var b = new CCTouch(280, 400);
+            view.TouchesBegan(new List<CCTouch> { a, b });
+            a.MoveTo(150, 400);
+            b.MoveTo(330, 400);
+            view.TouchesMoved(new List<CCTouch> { a, b });
+            view.TouchesEnded(new List<CCTouch> { a, b });
+            Assert.True(node.ScaleX > scale);
+            var capital = Team.BLUE.Capital;
+            var c = new CCTouch((float)capital.getXPos() * node.ScaleX + node.PositionX, (float)capital.getYPos() * node.ScaleX + node.PositionY);
+            view.TouchesBegan(new List<CCTouch> { c });
+            view.TouchesMoved(new List<CCTouch> { c });
+            view.TouchesEnded(new List<CCTouch> { c });
+            Assert.Null(Tile.selectedTile);
+            App.TapTile(capital);
+            Assert.Same(capital, Tile.selectedTile);
         }
 
         [Fact]

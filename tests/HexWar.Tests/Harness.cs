@@ -109,7 +109,7 @@ namespace HexWar.Tests
         public static void TapAt(CCPoint point)
         {
             var view = Game.canvas.GameView;
-            var touches = new List<CCTouch> { new CCTouch(0, point.X, point.Y) };
+            var touches = new List<CCTouch> { new CCTouch(point.X, point.Y) };
             view.TouchesBegan(touches);
             view.TouchesEnded(touches);
             Host.Run(0.1);

@@ -123,9 +123,9 @@ namespace HexWar.Tests
             var map = Map(5, 5);
             var c = new TestContainer(node, map, 480, 800);
             var target = map.get(2, 3);
-            var near = new CCTouch(0, (float)target.getXPos() + 10, (float)target.getYPos() - 10);
+            var near = new CCTouch((float)target.getXPos() + 10, (float)target.getYPos() - 10);
             Assert.Same(target, c.OnTouchesBegan(new List<CCTouch> { near }, new CCEvent()));
-            var far = new CCTouch(0, 5000, 5000);
+            var far = new CCTouch(5000, 5000);
             Assert.Null(c.OnTouchesBegan(new List<CCTouch> { far }, new CCEvent()));
         }
 
@@ -134,8 +134,8 @@ namespace HexWar.Tests
         {
             var node = new CCNode();
             var c = new TestContainer(node, Map(20, 20), 480, 800);
-            var a = new CCTouch(0, 200, 400);
-            var b = new CCTouch(1, 210, 400);
+            var a = new CCTouch(200, 400);
+            var b = new CCTouch(210, 400);
             a.MoveTo(0, 400);
             b.MoveTo(2000, 400);
             c.OnTouchMoved(new List<CCTouch> { a, b }, new CCEvent());
