@@ -31,7 +31,7 @@ namespace HexWar_N2.Shared
         public GamePage(TileMap tileMap)
         {
             instance = this;
-            Title = "Hex War";
+            Title = "Game";
             BackgroundColor = Color.Black;
             myHexGame = new MyHexGame { tileMap = tileMap };
 

@@ -198,8 +198,9 @@ namespace HexWar_N2.Shared
 					// Past many tries without a symmetric fit the tiles are picked freely.
 					picks.Add(GameHelper.isSymetrical && attempt < 1000 ? getSymetric(first, count, i) as Tile : free[rnd.Next(free.Count)]);
 				}
+				// A map too small to keep them apart gets them side by side.
 				bool isValid = picks.All(x => !x.isDarkness()) && picks.Distinct().Count() == count
-					&& !picks.Any(x => x.linksNew.Any(l => picks.Contains(l.tileDestination)));
+					&& (attempt > 2000 || !picks.Any(x => x.linksNew.Any(l => picks.Contains(l.tileDestination))));
 				if (isValid)
 				{
 					for (int i = 0; i < count; i++)
