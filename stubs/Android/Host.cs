@@ -30,7 +30,7 @@ namespace Stubs
         public static bool AcceptAlerts = true;
         public static readonly List<string> Alerts = new List<string>();
         public static readonly List<Uri> OpenedUris = new List<Uri>();
-        public static TimeSpan Now { get; private set; }
+        static TimeSpan Now;
 
         static readonly ConcurrentQueue<Action> mainQueue = new ConcurrentQueue<Action>();
         static readonly List<(TimeSpan due, TimeSpan interval, Func<bool> callback)> timers = new List<(TimeSpan, TimeSpan, Func<bool>)>();
