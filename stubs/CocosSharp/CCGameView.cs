@@ -43,11 +43,11 @@ namespace CocosSharp
 
     public class CCGameView
     {
-        public const float FrameSeconds = 1 / 60f;
+        const float FrameSeconds = 1 / 60f;
 
         public int ViewWidth { get; }
         public int ViewHeight { get; }
-        public CCScene Scene { get; private set; }
+        CCScene Scene;
         bool ended;
 
         public CCGameView(int width, int height)
