@@ -201,6 +201,22 @@ namespace HexWar.Tests
                 Assert.Equal(tile.linksNew.Select(l => (l.side, l.movingVal, l.movingValDefault)), loaded.linksNew.Select(l => (l.side, l.movingVal, l.movingValDefault)));
             }
             Assert.Equal((a.x, a.y), (me.Capital.x, me.Capital.y));
+
+            var apart = new SavedMap(new IntPoint(5, 5));
+            for (int x = 0; x < 5; x++)
+            {
+                for (int y = 0; y < 5; y++)
+                {
+                    apart.tileTypes[x, y] = x == y && x % 2 == 1 ? TileType.SpecialType.Normal : TileType.SpecialType.Darkness;
+                }
+            }
+            apart.Captials[0] = new IntPoint(1, 1);
+            apart.Captials[1] = new IntPoint(3, 3);
+            App.Play(new TileMap(apart));
+            before = App.Map;
+            SavedGame.AutoSave(before).Load();
+            Assert.True(Host.RunUntil(() => App.Map != before && App.Game.myHexGame.CanvasGame != null));
+            Assert.Equal(2, App.Map.teamStuff.teams.Count);
         }
 
         [Fact]

@@ -123,9 +123,11 @@ namespace HexWar_N2.Shared
                 sb.Append(item.Save() + ",");
             }
 
-            // Same trim for links; with no links the preceding ';' is removed and the field count
-            // shifts.
-            sb.Remove(sb.Length - 1, 1);
+            // Same trim for links; with no links there is no ',' and the field stays empty.
+            if (links.Count > 0)
+            {
+                sb.Remove(sb.Length - 1, 1);
+            }
 
             // isMax99 goes last so lines without it still load, see the length check in Load.
             sb.Append(";" + isFogOfWar.ToString() + ";" + isCapital.ToString() + ";" + teamIndex + ";" + isMax99.ToString());
@@ -167,7 +169,7 @@ namespace HexWar_N2.Shared
             }
 
             links.Clear();
-            foreach (var item in data[5].Split(','))
+            foreach (var item in data[5].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 links.Add(new SavedLink(item));
             }

@@ -30,7 +30,7 @@ namespace HexWar_N2.Shared
         }
         public void Normal()
         {
-            SpriteFrame = CocosHelper.getFrame("Arrow_N.png");
+            SpriteFrame = CocosHelper.getFrame("Arrow_N");
             Visible = true;
 
         }
