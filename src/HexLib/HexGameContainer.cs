@@ -41,7 +41,7 @@ namespace HexLib
 			// compound it.
 			gameNode.Scale = gameNode.ScaleX / oldScale;
 
-			// A screen wider than 480:800 is fitted by height and letterboxed left and right;
+			// A screen taller than 480:800 is fitted by height and letterboxed left and right;
 			// otherwise it is fitted by width.
 			if (GLOBAL_WIDTH / width > GLOBAL_HEIGHT / height) { //Ajusta a altura
 				oldScale = (GLOBAL_HEIGHT / height);
@@ -99,7 +99,7 @@ namespace HexLib
 			}
 			else
 			{
-				p.X = (float)Math.Max(-mapw + hw + width, Math.Min((double)plannedPos.X, hw));
+				p.X = (float)Math.Max(-mapw + hw + width, Math.Min(plannedPos.X, hw));
 			}
 			if (maph < height)
 			{
@@ -107,7 +107,7 @@ namespace HexLib
 			}
 			else
 			{
-				p.Y = (float)Math.Max(-maph + hh + height, Math.Min((double)plannedPos.Y, hh));
+				p.Y = (float)Math.Max(-maph + hh + height, Math.Min(plannedPos.Y, hh));
 			}
 
 			return p;
@@ -176,7 +176,7 @@ namespace HexLib
 				var midPoint2 = new CCPoint(midPoint.X - gameNode.PositionX, midPoint.Y - gameNode.PositionY);
 				midPoint2.X /= gameNode.ScaleX;
 				midPoint2.Y /= gameNode.ScaleX;
-				gameNode.Scale = (float)Math.Max(0.25, Math.Min(3, gameNode.ScaleX + zoomLevel)); ;
+				gameNode.Scale = (float)Math.Max(0.25, Math.Min(3, gameNode.ScaleX + zoomLevel));
 				midPoint2.X *= gameNode.ScaleX;
 				midPoint2.Y *= gameNode.ScaleX;
 				gameNode.PositionX = (float)(midPoint.X - midPoint2.X);

@@ -14,8 +14,8 @@ namespace HexLib
 		/// <summary>
 		/// For side 60, h is 30 and r is about 51.96.
 		/// </summary>
-		public static double h = Math.Sin(Math.PI / 6) * 60;
-		public static double r = Math.Cos(Math.PI / 6) * 60;
+		public static double h = Math.Sin(Math.PI / 6) * s;
+		public static double r = Math.Cos(Math.PI / 6) * s;
 
 		public int x;
 		public int y;
@@ -31,12 +31,12 @@ namespace HexLib
 
 		public double getYPos()
 		{
-			return (h + 1.0f * s) * y;
+			return (h + s) * y;
 		}
 
 		public double getXPos()
 		{
-			return r * 2 * 1.0f * x + r * m;
+			return r * 2 * x + r * m;
 		}
 
 		public virtual void CreateUC(HexGameContainer container) { }
