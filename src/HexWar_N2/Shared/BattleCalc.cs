@@ -57,7 +57,7 @@ namespace HexWar_N2.Shared
 						switch (gBestUnitCount)
 						{
 							case 3:
-								if (rand1 < 0.3716563786)
+								if (rand1 < Probability.pro_32_2d)
 								{
 									dTotal -= 2;
 								}
@@ -72,7 +72,7 @@ namespace HexWar_N2.Shared
 								}
 								break;
 							case 2:
-								if (rand1 < 0.22762345679)
+								if (rand1 < Probability.pro_22_2d)
 								{
 									dTotal -= 2;
 								}
@@ -87,7 +87,7 @@ namespace HexWar_N2.Shared
 								}
 								break;
 							case 1:
-								if (rand1 < 0.25462962963)
+								if (rand1 < Probability.pro_12_d)
 								{
 									dTotal--;
 								}
@@ -103,7 +103,7 @@ namespace HexWar_N2.Shared
 						switch (gBestUnitCount)
 						{
 							case 3:
-								if (rand1 < 0.65972222222)
+								if (rand1 < Probability.pro_31_d)
 								{
 									dTotal--;
 								}
@@ -113,7 +113,7 @@ namespace HexWar_N2.Shared
 								}
 								break;
 							case 2:
-								if (rand1 < 0.5787037037)
+								if (rand1 < Probability.pro_21_d)
 								{
 									dTotal--;
 								}
@@ -123,7 +123,7 @@ namespace HexWar_N2.Shared
 								}
 								break;
 							case 1:
-								if (rand1 < 0.41666666667)
+								if (rand1 < Probability.pro_11_d)
 								{
 									dTotal--;
 								}
