@@ -250,7 +250,9 @@ namespace HexWar.Tests
                     {
                         Assert.Equal(tile.special, mirror.special);
                     }
-                    Assert.Equal(tile.isDarkness(), tile.linksNew.Count == 0);
+                    // Links go to each neighbour that isn't Darkness, and from no Darkness tile.
+                    int open = tile.isDarkness() ? 0 : Enumerable.Range(0, 6).Count(side => map.getNeighbourTile(tile, side) is Tile n && !n.isDarkness());
+                    Assert.Equal(open, tile.linksNew.Count);
                 }
             }
         }
