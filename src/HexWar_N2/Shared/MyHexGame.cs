@@ -14,10 +14,9 @@ namespace HexWar_N2.Shared
         /// </summary>
         TileMap _tileMap;
         /// <summary>
-        /// Hides the base member so that assigning a map also pushes it to the canvas when one is
-        /// attached.
+        /// Assigning a map also pushes it to the canvas when one is attached.
         /// </summary>
-        public new TileMap tileMap
+        public TileMap tileMap
         {
             get
             {
@@ -63,7 +62,7 @@ namespace HexWar_N2.Shared
                 {
                     // A tile with a pending _newNum is still animating; retry after one animation
                     // delay rather than adding units over an unfinished move.
-                    if (((tileMap.tiles[i, j] as Tile))._newNum != -1)
+                    if ((tileMap.tiles[i, j] as Tile)._newNum != -1)
                     {
                         // An empty CCMoveBy acts only as a timer, so the callback runs after
                         // AnimationDuration.
@@ -309,8 +308,7 @@ namespace HexWar_N2.Shared
                     }
                 }
             }
-            // Receives the index as it was before the wrap, so an index that was reset to 0 here
-            // still passes its old value.
+            // Receives the index after the wrap, the team now playing.
             GamePage.instance.setTeamVisual(newTeamIndex);
         }
 
@@ -332,7 +330,7 @@ namespace HexWar_N2.Shared
                 int LowerY = tileMap.tiles.GetLowerBound(1);
                 for (j = LowerY; j <= UpperY; j++)
                 {
-                    ((tileMap.tiles[i, j] as Tile)).PrecalcMovement();
+                    (tileMap.tiles[i, j] as Tile).PrecalcMovement();
                 }
             }
         }
@@ -351,7 +349,7 @@ namespace HexWar_N2.Shared
                 int LowerY = tileMap.tiles.GetLowerBound(1);
                 for (j = LowerY; j <= UpperY; j++)
                 {
-                    ((tileMap.tiles[i, j] as Tile)).StartAnimations();
+                    (tileMap.tiles[i, j] as Tile).StartAnimations();
                 }
             }
             // Units are added one animation delay after moves start, and AddUnits waits again
