@@ -1,11 +1,8 @@
-using Vector2 = HexLib.IntPoint;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using System.Runtime.CompilerServices;
 using System.Text;
-using System.IO;
 using HexLib;
 namespace HexWar_N2.Shared
 {
@@ -20,7 +17,7 @@ namespace HexWar_N2.Shared
         public string Name { get; set; }
         public string DATA;
         public string Date { get; set; }
-        public Vector2 size;
+        public IntPoint size;
         public SavedTile[,] tiles;
         public List<SavedTeam> teams = new List<SavedTeam>();
         public List<SavedLink> links = new List<SavedLink>();
@@ -143,7 +140,7 @@ namespace HexWar_N2.Shared
             string[] data = DATA.Split(';');
 
             // Field 0 is the date and is skipped here; it is already held in Date.
-            size = new Vector2(data[1], data[2]);
+            size = new IntPoint(data[1], data[2]);
             tiles = new SavedTile[size.X, size.Y];
 
             string[] tilesData = data[3].Split(',');
