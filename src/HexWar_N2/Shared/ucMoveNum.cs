@@ -33,9 +33,8 @@ namespace HexWar_N2.Shared
     {
       // The target is in parent space; the node is presumably placed so that the origin is the
       // destination tile.
-      var a = new CCMoveTo(GameHelper.AnimationDuration, new CCPoint(0,0));
       RunActions(
-        a,
+        new CCMoveTo(GameHelper.AnimationDuration, new CCPoint(0,0)),
         new CCCallFuncN(delegate (CCNode x)
         {
           MoveComplete();

@@ -199,9 +199,8 @@ namespace HexWar_N2.Shared
       // animation that never completes would block EndTurn.
       AddUnitCount++;
 
-      var a = new CocosSharp.CCMoveBy(GameHelper.AnimationDuration, new CocosSharp.CCPoint(0f, 14f));
       txtGain.RunActions(
-        a,
+        new CocosSharp.CCMoveBy(GameHelper.AnimationDuration, new CocosSharp.CCPoint(0f, 14f)),
         new CocosSharp.CCCallFuncN(delegate (CocosSharp.CCNode x)
         {
           sbGain_Completed();
